@@ -109,9 +109,10 @@ namespace NORVIFEN.Wpf.Controls
             // style1, above 60 gives style3, and 30 to 60 inclusive gives style2.
             Style =  Value < (Minimum + diff / 3) ? style1  : Value > (Maximum - diff / 3) ? style3 : style2;
 
-            // Storyboards are only stopped and restarted when the style actually changes, so small
-            // value steps inside one third leave the blinking running.
-            if (priorStyle == Style) return;
+            // Storyboards are only stopped and restarted when the style actually changes or the
+            // template was applied (null Property), so small value steps inside one third leave the
+            // blinking running.
+            if (priorStyle == Style && e.Property != null) return;
             // Stop runs against the parts found under the previous style, before they are looked
             // up again.
             if (promptStoryboard != null && partPrompt != null)
