@@ -79,12 +79,12 @@ namespace NORVIFEN.Wpf.Controls
         private static Style style3;
 
         /// <summary>
-        /// These fields are static, so every instance shares the last-found prompt rectangles.
+        /// The prompt rectangles found in this instance's current template.
         /// </summary>
-        private static Rectangle partPrompt;
-        private static Rectangle partPrompt1;
-        private static Rectangle partPrompt2;
-        private static Rectangle partPrompt3;
+        private Rectangle partPrompt;
+        private Rectangle partPrompt1;
+        private Rectangle partPrompt2;
+        private Rectangle partPrompt3;
 
         private Storyboard promptStoryboard;
         private Storyboard promptStoryboard1;
@@ -101,8 +101,8 @@ namespace NORVIFEN.Wpf.Controls
         protected void ProgressChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
             // A default DependencyPropertyChangedEventArgs has null old and new values; both then
-            // report as 0.
-            OnValueChanged(new RoutedPropertyChangedEventArgs<double>(e.OldValue != null ? (double)e.OldValue : 0, e.NewValue != null ? (double)e.NewValue : 0));
+            // report the current Value.
+            OnValueChanged(new RoutedPropertyChangedEventArgs<double>(e.OldValue != null ? (double)e.OldValue : Value, e.NewValue != null ? (double)e.NewValue : Value));
             var priorStyle = Style;
             var diff = (Maximum - Minimum);
             // The range is split into thirds. With Minimum 0 and Maximum 90: below 30 gives
