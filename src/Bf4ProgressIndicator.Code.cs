@@ -1,7 +1,5 @@
 namespace NORVIFEN.Wpf.Controls
 {
-    using System;
-    using System.Globalization;
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Markup;
@@ -36,11 +34,11 @@ namespace NORVIFEN.Wpf.Controls
         {
             get
             {
-                return Convert.ToDouble(GetValue(MaximumProperty), CultureInfo.InvariantCulture);
+                return (double)GetValue(MaximumProperty);
             }
             set
             {
-                SetValue(MaximumProperty, Convert.ToDouble(value, CultureInfo.InvariantCulture));
+                SetValue(MaximumProperty, value);
             }
         }
 
@@ -51,11 +49,11 @@ namespace NORVIFEN.Wpf.Controls
         {
             get
             {
-                return Convert.ToDouble(GetValue(MinimumProperty), CultureInfo.InvariantCulture);
+                return (double)GetValue(MinimumProperty);
             }
             set
             {
-                SetValue(MinimumProperty, Convert.ToDouble(value, CultureInfo.InvariantCulture));
+                SetValue(MinimumProperty, value);
             }
         }
 
@@ -66,11 +64,11 @@ namespace NORVIFEN.Wpf.Controls
         {
             get
             {
-                return Convert.ToDouble(GetValue(ValueProperty), CultureInfo.InvariantCulture);
+                return (double)GetValue(ValueProperty);
             }
             set
             {
-                SetValue(ValueProperty, Convert.ToDouble(value, CultureInfo.InvariantCulture));
+                SetValue(ValueProperty, value);
             }
         }
 
